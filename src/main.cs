@@ -599,7 +599,7 @@ public virtual void HandleMainMenu()
 
         gPressedButton = 0;
         gPutPossible = false;
-        gGameState = GS_START_PLAY;
+        gGameState = GS_SELECT_SKIN;
     }
     if (helpPressed)
     {
@@ -3405,7 +3405,7 @@ public virtual void DrawHelpScreen2(int iy)
     Speclabel(245, 1490+iy, "Back");
     
     if (GUI.Button(PropRect(643, 1480+iy, 230, 100), String.Empty, gsButton))
-        gGameState = GS_RESTART_MAIN_MENU;
+        StartTutorial();
     Speclabel(718, 1490+iy, "OK");
 }
 

@@ -57,6 +57,12 @@ public class Play
         Run("click " + (int)label.rect.x + " " + (int)(label.rect.y + 5));
     }
 
+    /// <summary>Taps the middle of a recorded GUI item.</summary>
+    public void TapOn(GUI.Call item)
+    {
+        Run("click " + (int)(item.rect.x + item.rect.width / 2) + " " + (int)(item.rect.y + item.rect.height / 2));
+    }
+
     /// <summary>Taps the middle of touch area i as BuildTouchAreas laid it out.</summary>
     public void TapArea(int i)
     {
@@ -101,6 +107,7 @@ public class Play
         WaitForScores();
         UnityEngine.Random.InitState(7);
         Tap("Start");
+        Tap("OK");
         Run("wait 8000");
     }
 
