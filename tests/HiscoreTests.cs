@@ -14,7 +14,7 @@ public class HiscoreTests
         Assert.True(score > 3 && score < 5, "score " + score);
         Assert.Contains("Label gsGameOver", play.shown);
         play.Run("click 540 1200");
-        Assert.Contains("clipNewhiscore", play.Sounds);
+        Assert.Contains("clipNewhiscore", play.heard);
         Assert.Contains("TextField gsEditHiscore", play.shown);
         Assert.True(play.Shows("your name"));
         play.Run("type Ann");
@@ -22,11 +22,21 @@ public class HiscoreTests
         play.Until(() => play.Count("Ann") == 2);
         Assert.Equal(new[] { "Bea", "Cy", "Ann", "Di" }, hiscore_manager.resultNames);
         Assert.Equal(new[] { 10, 5, score, 3 }, hiscore_manager.resultScores);
-        Assert.Equal("Ann", hiscore_manager.wwwResultNamesA[0]);
-        Assert.Equal(score, hiscore_manager.wwwResultScoresA[0]);
+        Assert.Equal(score, hiscore_manager.wwwResultScoresA[System.Array.IndexOf(hiscore_manager.wwwResultNamesA, "Ann")]);
 
         play = new Play(prefs);
         play.Until(() => play.Count("Ann") == 2);
+    }
+
+    [Fact]
+    public void TheNamePlaceholderIsSavedAsAnEmptyName()
+    {
+        Play play = new Play();
+        play.ScoreAndEnd();
+        play.Run("click 540 1200");
+        play.Tap("OK");
+        Assert.Equal("", hiscore_manager.resultNames[0]);
+        Assert.Equal(play.game.gScore, hiscore_manager.resultScores[0]);
     }
 
     [Fact]

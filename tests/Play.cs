@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -21,6 +22,7 @@ public class Play
     public readonly Host host;
     public main game { get { return host.game; } }
     public string shown = "";
+    public readonly List<string> heard = new List<string>();   // every sound started
 
     public Play(string prefsFile = null, int width = 1080, int height = 1920)
     {
@@ -45,10 +47,9 @@ public class Play
     public string Run(string command)
     {
         shown = host.Run(command);
+        heard.AddRange(AudioSource.started);
         return shown;
     }
-
-    public string[] Sounds { get { return shown.Split('\n').Where(l => l.StartsWith("sound ")).Select(l => l.Substring(6)).ToArray(); } }
 
     /// <summary>Taps the point where a label with this text is drawn: it lies on its button.</summary>
     public void Tap(string text)
@@ -98,8 +99,12 @@ public class Play
         }
     }
 
-    /// <summary>The type of the ball in 1-based column x, row y from the floor.</summary>
-    public int Ball(int x, int y) { return game.table[x - 1 + game.numCols * y].@object.objtype; }
+    /// <summary>The type of the ball in 1-based column x, row y from the floor; NOTHING in an empty cell.</summary>
+    public int Ball(int x, int y)
+    {
+        TABLEFIELD cell = game.table[x - 1 + game.numCols * y];
+        return cell.fieldstate == game.NOOBJECT ? game.NOTHING : cell.@object.objtype;
+    }
 
     /// <summary>From the main menu into a game whose opening rows have landed.</summary>
     public void StartGame()
@@ -109,6 +114,17 @@ public class Play
         Tap("Start");
         Tap("OK");
         Run("wait 8000");
+    }
+
+    /// <summary>
+    /// A running game whose pit has been emptied, keeping the score, with its game time at 0 and no
+    /// random drops: a test lays its board with PutBall and frames.
+    /// </summary>
+    public void EmptyPit()
+    {
+        StartGame();
+        game.StartPlay(true);
+        game.gPutPossible = false;
     }
 
     /// <summary>A game ended by Escape with the score that two greens dropped on the opening rows give.</summary>

@@ -52,3 +52,28 @@ public class TutorialTests
         Assert.True(play.Shows("Start"));
     }
 }
+
+public class HelpTests
+{
+    [Fact]
+    public void HelpShowsTwoAnimatedPagesWithBackNextAndOk()
+    {
+        Play play = new Play();
+        play.Tap("Help!");
+        Assert.True(play.Shows("To play..."));
+        Assert.Contains("Texture zold_le_k", play.shown);
+        play.Run("wait 3000");
+        Assert.Contains("Texture kek_le_k", play.shown);
+        Assert.Contains("clipBallKocc", play.heard);
+        play.Tap("Next");
+        Assert.True(play.Shows("Be careful with elf balls!"));
+        play.Run("wait 4000");
+        Assert.True(play.Shows("DIAGONAL MODE"));
+        Assert.Contains("clipDiagonalMode", play.heard);
+        play.Tap("Back");
+        Assert.True(play.Shows("To play..."));
+        play.Tap("Back");
+        play.Run("wait 0");
+        Assert.True(play.Shows("Start"));
+    }
+}
