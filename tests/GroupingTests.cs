@@ -9,14 +9,10 @@ public class GroupingTests
     static int[] Run(Play play, int type, int n)
     {
         play.game.StartPlay(true);
-        for (int x = 1; x < n; x++)
-            play.game.PutBall(x, type);
-        play.Run("wait 0");
+        play.PutRow(type, 1, n - 1);
         Assert.All(TopRow(play, n - 1), t => Assert.Equal(type, t));
         play.game.StartPlay(true);
-        for (int x = 1; x <= n; x++)
-            play.game.PutBall(x, type);
-        play.Run("wait 0");
+        play.PutRow(type, 1, n);
         return TopRow(play, n);
     }
 
@@ -62,11 +58,8 @@ public class GroupingTests
         play.EmptyPit();
         main game = play.game;
         play.Run("wait 25000");
-        game.PutBall(1, game.ZBALL);
-        game.PutBall(2, game.ZBALL);
-        game.PutBall(3, game.ZBALL);
         game.PutBall(4, game.KBALL);
-        play.Run("wait 0");
+        play.PutRow(game.ZBALL, 1, 3);
         Assert.All(TopRow(play, 4), t => Assert.Equal(game.SBALL, t));
         float each = 1 + game.gGameTime / 10000;
         Assert.Equal((int)((int)each + each), game.gScore);

@@ -3,13 +3,6 @@ using Xunit;
 
 public class ModeTests
 {
-    static void PutRow(Play play, int type, int from, int to)
-    {
-        for (int x = from; x <= to; x++)
-            play.game.PutBall(x, type);
-        play.Run("wait 0");
-    }
-
     /// <summary>
     /// Lays rows from..to of a diagonal of n balls of a type from the floor up to the right, on
     /// columns of blue and yellow rows, one row a drop.
@@ -32,7 +25,7 @@ public class ModeTests
         Play play = new Play();
         play.EmptyPit();
         main game = play.game;
-        PutRow(play, game.FBALL, 1, 7);
+        play.PutRow(game.FBALL, 1, 7);
         Assert.Equal(1, game.gBonusMode);
         Assert.True(play.Shows("Time left:"));
         Assert.Contains("clipBonusReached", play.heard);
@@ -40,7 +33,7 @@ public class ModeTests
         {
             int before = game.gScore;
             play.Run("wait 1000");
-            PutRow(play, game.FBALL, 1, 7);
+            play.PutRow(game.FBALL, 1, 7);
             Assert.InRange(game.gScore - before, bonus, bonus + 3);
         }
         Assert.Contains("clipBonusStarts", play.heard);
@@ -57,7 +50,7 @@ public class ModeTests
         Play play = new Play();
         play.EmptyPit();
         main game = play.game;
-        PutRow(play, game.PUNISHBALL, 1, 3);
+        play.PutRow(game.PUNISHBALL, 1, 3);
         Assert.True(game.gDiagonalMode);
         Assert.Contains("clipDiagonalMode", play.heard);
         play.Run("wait 1000");
@@ -76,7 +69,7 @@ public class ModeTests
         Play play = new Play();
         play.EmptyPit();
         main game = play.game;
-        PutRow(play, game.PUNISHBALL, 1, 3);
+        play.PutRow(game.PUNISHBALL, 1, 3);
         play.Run("wait 1000");
         play.heard.Clear();
         Stairs(play, 3, game.PUNISHBALL, 0, 2);
@@ -90,7 +83,7 @@ public class ModeTests
         Play play = new Play();
         play.EmptyPit();
         main game = play.game;
-        PutRow(play, game.PUNISHBALL, 1, 4);
+        play.PutRow(game.PUNISHBALL, 1, 4);
         Assert.True(game.gSlipMode);
         Assert.Contains("clipSlipMode", play.heard);
         Assert.True(play.Shows("Slip time:"));
@@ -101,7 +94,7 @@ public class ModeTests
         game.PutBall(1, game.KBALL);
         play.Run("wait 6000");
         Assert.Equal(new[] { game.ZBALL, game.KBALL }, new[] { play.Ball(1, 0), play.Ball(2, 0) });
-        PutRow(play, game.PUNISHBALL, 4, 7);
+        play.PutRow(game.PUNISHBALL, 4, 7);
         Assert.True(game.gDropAllMode);
         Assert.Contains("clipFiveBalls", play.heard);
         Assert.Equal(2 + 4 + 3, Balls(play));
@@ -118,7 +111,7 @@ public class ModeTests
         play.EmptyPit();
         main game = play.game;
         play.Run("wait 61000");
-        PutRow(play, game.PUNISHBALL, 1, 5);
+        play.PutRow(game.PUNISHBALL, 1, 5);
         Assert.InRange(game.gScore, 10000, 10010);
         Assert.True(game.gGameTime < 2000);
         Assert.Contains("clipFiveBricks", play.heard);

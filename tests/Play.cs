@@ -76,27 +76,28 @@ public class Play
     public void TapBottom(int column) { TapArea(2 * game.numRows + column - 1); }
 
     /// <summary>Runs frames until the condition holds, for what waits on the world-score server.</summary>
-    public void Until(Func<bool> condition)
+    public void Until(Func<bool> condition) { Poll(condition, () => Run("wait 0")); }
+
+    /// <summary>Lets real time pass, with no frame run, until the world scores have been fetched.</summary>
+    public void WaitForScores() { Poll(() => hiscore_manager.wwwGetScoreComplete, game.RunCoroutines); }
+
+    static void Poll(Func<bool> condition, Action step)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
             Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
             Thread.Sleep(5);
-            Run("wait 0");
+            step();
         }
     }
 
-    /// <summary>Lets real time pass, with no frame run, until the world scores have been fetched.</summary>
-    public void WaitForScores()
+    /// <summary>Puts balls of a type into the top cells of columns from..to, then runs a frame.</summary>
+    public void PutRow(int type, int from, int to)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!hiscore_manager.wwwGetScoreComplete)
-        {
-            Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-            Thread.Sleep(5);
-            game.RunCoroutines();
-        }
+        for (int x = from; x <= to; x++)
+            game.PutBall(x, type);
+        Run("wait 0");
     }
 
     /// <summary>The type of the ball in 1-based column x, row y from the floor; NOTHING in an empty cell.</summary>
