@@ -24,11 +24,11 @@ public class Play
     public string shown = "";
     public readonly List<string> heard = new List<string>();   // every sound started
 
-    public Play(string prefsFile = null, int width = 1080, int height = 1920)
+    public Play(string prefsFile = null, int width = 1080, int height = 1920, string scoreServer = null)
     {
         prefs = prefsFile ?? Path.GetTempFileName();
         PlayerPrefs.path = prefs;
-        hiscore_manager.url = server;
+        hiscore_manager.url = scoreServer ?? server;
         host = new Host(width, height);
         Run("wait 0");
     }

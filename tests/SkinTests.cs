@@ -19,7 +19,7 @@ public class SkinTests
         play.Tap("OK");
         play.Run("wait 0");
         Assert.Equal(play.game.GS_RUN_GAME, play.game.gGameState);
-        Assert.Equal(3, play.game.gSelectedSkin);
+        Assert.Contains("Score: color 0.82,0.41,0,1", play.shown);   // Orientalism's score colour
 
         play = new Play(play.prefs);
         play.Tap("Start");

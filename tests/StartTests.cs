@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +8,9 @@ public class StartTests
     [Fact]
     public void TheGameStartsOnTheMainMenuAndQuitEndsIt()
     {
-        Play play = new Play();
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);   // takes the world-score fetch and never answers it
+        silent.Start();
+        Play play = new Play(scoreServer: "http://localhost:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
         foreach (string text in new[] { "Start", "Help!", "Quit", "Local Heroes", "World Champions", "Loading..." })
             Assert.True(play.Shows(text), text);
         play.Run("wait 3000");
@@ -14,5 +18,6 @@ public class StartTests
         Assert.Contains("Texture flake", play.shown);
         play.Tap("Quit");
         Assert.True(Application.hasQuit);
+        silent.Stop();
     }
 }

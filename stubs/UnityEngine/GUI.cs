@@ -16,11 +16,15 @@ namespace UnityEngine
         {
             public string kind, name, text;
             public Rect rect;
+            public Color color;   // GUI.color at the call
 
+            /// <summary>Ends with the colour where it isn't opaque white.</summary>
             public override string ToString()
             {
-                return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2:0},{3:0},{4:0},{5:0} {6}",
+                string shown = string.Format(CultureInfo.InvariantCulture, "{0} {1} {2:0},{3:0},{4:0},{5:0} {6}",
                     kind, name, rect.x, rect.y, rect.width, rect.height, text).TrimEnd();
+                return color.Equals(Color.white) ? shown : string.Format(CultureInfo.InvariantCulture,
+                    "{0} color {1},{2},{3},{4}", shown, color.r, color.g, color.b, color.a);
             }
         }
 
@@ -39,7 +43,7 @@ namespace UnityEngine
         static Rect Record(string kind, string name, Rect position, string text)
         {
             Rect onScreen = matrix.Apply(position);
-            calls.Add(new Call { kind = kind, name = name, rect = onScreen, text = text });
+            calls.Add(new Call { kind = kind, name = name, rect = onScreen, text = text, color = color });
             return onScreen;
         }
 
