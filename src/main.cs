@@ -2035,7 +2035,8 @@ public virtual void MoveEngine()
                         if (table[x + numCols * y].@object.movstate == MOVELL ||
                             table[x + numCols * y].@object.movstate == MOVERR)
                             PushEnd(x, y, table[x + numCols * y].@object.movstate);
-                        MoveEnd(x, y);
+                        else
+                            MoveEnd(x, y);
                     }
                 break;
                 default:
