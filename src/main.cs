@@ -1364,14 +1364,14 @@ public virtual void DrawGraphics()
  
  //--------------------------------Ball generator-------------------------------
  
- public virtual bool GenerateBall(object action)
+ public virtual bool GenerateBall(int action)
  {
      // Drops one random ball into a free top-row cell. The spawn interval starts at 2400 ms and
      // shortens by one ms for every 800 ms of game time, down to a floor of 200 ms. For example,
      // at 80 s of play a ball comes every 2300 ms. ACTION_INIT only resets the interval timer.
      int x, y, type;
      float angleZ, gentime;
-     if (object.Equals(action, ACTION_INIT))    //INIT
+     if (action == ACTION_INIT)    //INIT
      {
          GBlastTime = 0;
          return true;
@@ -1461,7 +1461,7 @@ public virtual void InitObject(int objIndex, int objtype, int logstate, int movs
         table[objIndex].@object.angleZ = 0;
 
 
-    switch ((int)objtype)
+    switch (objtype)
     {
         case 10: //EXPLODE
             if (logstatecount == COUNT_INIT)
@@ -2316,7 +2316,7 @@ public virtual void LogicStateEngine()        //logic engine
                     if (table[x + numCols * y].@object.logstatecount < 0)
                     {
                         table[x + numCols * y].@object.logstatecount = 0;
-                        switch ((int)table[x + numCols * y].@object.objtype)
+                        switch (table[x + numCols * y].@object.objtype)
                         {
                             case 7: //PUNISHBOMB
                                 BombExplode(x, y);
@@ -2773,18 +2773,18 @@ public virtual void DrawObject(int x, int y)
     {
         // Ball frames sit on a sheet of 8 columns (0.125 each) by 4 rows (0.25 each), with 24
         // frames used. For example, frame 10 is column 2 of row 1: xMin 0.25, yMax 0.75, yMin 0.5.
-        rx.yMax = 1- (int)(nfo.animstate/8) * uvSlice * 2;
+        rx.yMax = 1- (nfo.animstate/8) * uvSlice * 2;
         rx.xMin = nfo.animstate%8 * uvSlice;
     }
     else if ((nfo.movstate == MOVERR || nfo.movstate == MOVEDR) && nfo.objtype != EXPLODE)
     {
         // Balls moving right play the same frames in reverse order.
-        rx.yMax = 1- (int)((MAXANIMSTATES-1-nfo.animstate)/8) * uvSlice * 2;
+        rx.yMax = 1- ((MAXANIMSTATES-1-nfo.animstate)/8) * uvSlice * 2;
         rx.xMin = (MAXANIMSTATES-1-nfo.animstate)%8 * uvSlice;
     }
     else if (nfo.objtype != EXPLODE)
     {
-        rx.yMax = 1- (int)((nfo.animstate)/8) * uvSlice * 2;
+        rx.yMax = 1- (nfo.animstate/8) * uvSlice * 2;
         rx.xMin = nfo.animstate%8 * uvSlice;
     }
     else
@@ -2824,7 +2824,7 @@ public virtual void DrawObject(int x, int y)
         y0 = pitTop + ballHeight * (numRows - y) - ballHeight;
 
 	int index=0;
-    switch((int)nfo.objtype)
+    switch(nfo.objtype)
 	{
     	case 4: // ZBALL
     	    index = 1;
@@ -3038,7 +3038,7 @@ public virtual void DrawBall(int type, int x, int y)      //Calcbackground
         // every 3 px.
         ty = Mathf.RoundToInt(y/3f) % 24;
         rx.xMin = ty%8 *uvSlice;
-        rx.yMax = 1- ((int)(ty/8))*2*uvSlice;
+        rx.yMax = 1- (ty/8)*2*uvSlice;
     }
     else
     {
