@@ -387,13 +387,11 @@ public virtual Rect PropRect (float x, float y, float width, float height)
 {
 	Rect prop = new Rect(); 
     float origo_x, origo_y;
-	Rect temp;
 	if (!gPropDisplay) {
 		prop.x = x;
 		prop.y = y;
 		prop.width = width;
 		prop.height = height;
-		temp = prop;
 	}
 	else {
 		// When a text rect is wanted, the GUI matrix is swapped for one that includes gPX/gPY, so
@@ -416,21 +414,18 @@ public virtual Rect PropRect (float x, float y, float width, float height)
 	    prop.y = Mathf.RoundToInt(origo_y-(origo_y-y)*gPY);
 	    prop.width = Mathf.RoundToInt(width*gPX);
 	    prop.height = Mathf.RoundToInt(height*gPY);
-	    temp = prop;
 	}
-    return temp;
+    return prop;
 }
 
 public virtual Rect PropRectText (float x, float y, float width, float height)
 {
 	Rect prop = new Rect(); 
-    Rect temp;
     if (!gPropDisplay) {
 		prop.x = x;
 		prop.y = y;
 		prop.width = width;
 		prop.height = height;
-		temp = prop;
 	}
 	else {
     	// The text matrix already applies gPX/gPY, so the position and width from PropRect are
@@ -441,9 +436,8 @@ public virtual Rect PropRectText (float x, float y, float width, float height)
     	prop.width = prop.width / gPX;
     	prop.x = prop.x / gPX;
     	prop.y = prop.y / gPY;
-	    temp = prop;
 	}
-    return temp;
+    return prop;
 }
 public virtual Rect PropRectTextField (float x, float y, float width, float height)
 {
@@ -1544,7 +1538,6 @@ public virtual void ExplodeEngine()
 /// </summary>
 public virtual int TryExplode(int x, int y)   //return: number of exploded lines
 {
-	bool yes = true;
     int type;
     int xx;
     int yy;
@@ -1634,7 +1627,7 @@ public virtual int TryExplode(int x, int y)   //return: number of exploded lines
 
 
     //ddiagonal 90 degree
-    if (gDiagonalMode == yes)
+    if (gDiagonalMode)
         return exploded;
 
     xx = x;
@@ -1798,7 +1791,6 @@ public virtual int CheckLength(int type, int length)     //return: new color, -1
 /// </summary>
 public virtual void GeneratePunish()    //according to gPunishtype
 {
-    bool yes = true;
     float new_puntime = 0;
 
     if (gPunishtype == 0)
@@ -1819,7 +1811,7 @@ public virtual void GeneratePunish()    //according to gPunishtype
     	    // while slip is already active becomes drop-all, and the loop runs again to handle
     	    // type 5.
     	    case 4:     //slip mode (or dropall)
-    	        if (punishExists[1] == yes)
+    	        if (punishExists[1])
     	        {
     	            gPunishtype = 5; //* --->dropall   //2 modes are combinated
     	            again = true;
@@ -1930,10 +1922,9 @@ public virtual void EightBlack()
 /// </summary>
 public virtual void ExecutePunish()
 {
-    bool yes = true;
     for (int i = 0; i < PUNISHNUMBERS; i++)
     {
-        if (punishExists[i] == yes)
+        if (punishExists[i])
         {
             punishCounter[i] = punishCounter[i] + gElapsedTime;
             if (punishCounter[i] > punishCounterDest[i])
@@ -1991,7 +1982,7 @@ public virtual void ExecutePunish()
 
 public virtual void DebugFields()
 {
-    object s = null;
+    string s = null;
     int sType;
     //DEBUG
     for (int y = 0; y < 1; y++)
@@ -2051,16 +2042,15 @@ public virtual void MoveEngine()
 /// </summary>
 public virtual bool TryMoveObject(int x, int y)      //return value: true if moved
 {
-    bool yes = true;
     if (y == 0)
         return false;
-    if (TryMoveDown(x, y) == yes)  //SIKERES LEPES
+    if (TryMoveDown(x, y))  //SIKERES LEPES
         return true;
     if (gSlipMode == false)
         return false;
     if (x == 0)
     {
-        if (TryMoveRight(x, y) == yes)
+        if (TryMoveRight(x, y))
         {
             TMOdirection = "l";
             return true;
@@ -2070,7 +2060,7 @@ public virtual bool TryMoveObject(int x, int y)      //return value: true if mov
     else
         if (x == (numCols - 1))
         {
-            if (TryMoveLeft(x, y) == yes)
+            if (TryMoveLeft(x, y))
             {
                 TMOdirection = "r";
                 return true;
@@ -2080,27 +2070,27 @@ public virtual bool TryMoveObject(int x, int y)      //return value: true if mov
         else
         {                                       //TELE
             if (TMOdirection == "l")
-                if (TryMoveLeft(x, y) == yes)
+                if (TryMoveLeft(x, y))
                 {
                     TMOdirection = "r";
                     return true;
                 }
                 else
                 {
-                    if (TryMoveRight(x, y) == yes)
+                    if (TryMoveRight(x, y))
                         return true;
                     else
                         return false;
                 }
             if (TMOdirection == "r")
-                if (TryMoveRight(x, y) == yes)
+                if (TryMoveRight(x, y))
                 {
                     TMOdirection = "l";
                     return true;
                 }
                 else
                 {
-                    if (TryMoveLeft(x, y) == yes)
+                    if (TryMoveLeft(x, y))
                         return true;
                     else
                         return false;
@@ -2111,10 +2101,9 @@ public virtual bool TryMoveObject(int x, int y)      //return value: true if mov
 
 public virtual bool TryMoveDown(int x, int y)
 {
-    bool yes = true;
     // movein marks a cell that a moving ball has already claimed. Checking it stops two balls from
     // being sent to the same cell.
-    if (table[x + numCols * (y-1)].movein == yes ||
+    if (table[x + numCols * (y-1)].movein ||
         table[x + numCols * (y-1)].fieldstate == OBJSTAY)
         return false;                //ODFOGLALT
     table[x + numCols * y].fieldstate = MOVEOUT;
@@ -2134,15 +2123,14 @@ public virtual bool TryMoveDown(int x, int y)
 
 public virtual bool TryMoveRight(int x, int y)
 {
-    bool yes = true;
     
-    if (table[x+1 + numCols * y].movein == yes ||
+    if (table[x+1 + numCols * y].movein ||
         table[x+1 + numCols * y].fieldstate == OBJSTAY)
         return false;                //ODFOGLALT
     // A diagonal slide needs both the side cell and the cell below it to be free. Both are
     // reserved below, and reservedx/reservedy record the side cell so it can be released when the
     // move ends or the ball explodes.
-    if (table[x+1 + numCols * (y-1)].movein == yes ||
+    if (table[x+1 + numCols * (y-1)].movein ||
         table[x+1 + numCols * (y-1)].fieldstate == OBJSTAY)
         return false;                //ODFOGLALT
     table[x + numCols * y].fieldstate = MOVEOUT;
@@ -2160,12 +2148,11 @@ public virtual bool TryMoveRight(int x, int y)
 
 public virtual bool TryMoveLeft(int x, int y)
 {
-    bool yes = true;
     
-    if (table[x-1 + numCols * y].movein == yes ||
+    if (table[x-1 + numCols * y].movein ||
         table[x-1 + numCols * y].fieldstate == OBJSTAY)
         return false;                //ODFOGLALT
-    if (table[x-1 + numCols * (y-1)].movein == yes ||
+    if (table[x-1 + numCols * (y-1)].movein ||
         table[x-1 + numCols * (y-1)].fieldstate == OBJSTAY)
         return false;                //ODFOGLALT
     table[x + numCols * y].fieldstate = MOVEOUT;
@@ -2198,7 +2185,7 @@ public virtual void PushEnd(int x, int y, int direction)
     float angleX;
     float angleZ;
     
-    TABLEFIELD s = new TABLEFIELD();
+    TABLEFIELD s;
     if (direction == MOVELL)
         s = table[numCols - 1 + numCols * y];
     else
@@ -2404,7 +2391,7 @@ public virtual void FreeFieldAndObj(int x, int y)         //Exploding end
 
 public virtual void AnimationEngine()
 {
-    FIELDOBJECT fo = new FIELDOBJECT();
+    FIELDOBJECT fo;
     float frameCount;
     int id;
     for(int x = 0; x < numCols; x++)
@@ -2479,7 +2466,6 @@ public virtual bool CheckClickEnabled(int x, int y)
 /// </summary>
 public virtual bool PushCol(int x, int height)
 {
-    bool yes = true;
     int type;
     int placeY;
     
@@ -2487,7 +2473,7 @@ public virtual bool PushCol(int x, int height)
     if (table[x + numCols * 0].fieldstate != OBJSTAY)
         return false;
     if (table[x + numCols * placeY].fieldstate != NOOBJECT ||
-        table[x + numCols * placeY].movein == yes)
+        table[x + numCols * placeY].movein)
         return false;
     type = table[x + numCols * 0].@object.objtype;
     table[x + numCols * 0].fieldstate = NOOBJECT;
@@ -2507,13 +2493,12 @@ public virtual bool PushCol(int x, int height)
 /// </summary>
 public virtual bool PushRow(int x, int y, int width)
 {
-    bool yes = true;
     int i;
     int MOVE;
     bool ret = false;
     
     for (i = 0; i < width; i++)
-        if ((table[i + numCols * y].movein == yes && table[i + numCols * y].fieldstate == NOOBJECT)
+        if ((table[i + numCols * y].movein && table[i + numCols * y].fieldstate == NOOBJECT)
             || (table[i + numCols * y].fieldstate == MOVEOUT))
             return false;
         
@@ -2569,7 +2554,7 @@ public virtual bool PushRow(int x, int y, int width)
             if (table[0 + numCols * y].fieldstate == MOVEOUT)
                 table[i + numCols * y].movein = true;
     
-    if (ret == yes)
+    if (ret)
         PlaySound(SND_GURUL);
     return true;
 }
@@ -2581,7 +2566,6 @@ public virtual bool PushRow(int x, int y, int width)
 /// </summary>
 public virtual void TouchHandle(int x, int y)
 {
-    bool yes = true;
     int newx;
 
     if (!CheckClickEnabled(x, y))
@@ -2589,7 +2573,7 @@ public virtual void TouchHandle(int x, int y)
   
     if (x > 0 && x <= numCols)   //CHECK TOUCH SCREEN
     if (y == -1 || y == -2)     //CHECK TOUCH SCREEN
-        if (PushCol(x-1, numRows) == yes)           //MOVE COL
+        if (PushCol(x-1, numRows))           //MOVE COL
             return;
 
     switch (x)                  //chose line number
@@ -2609,7 +2593,7 @@ public virtual void TouchHandle(int x, int y)
             newx = numCols - 1;
         else
             newx = 0;
-        if (PushRow(newx, y, numCols) == yes)  //MOVE LINE
+        if (PushRow(newx, y, numCols))  //MOVE LINE
             {
             //LINE OK                     
             }
