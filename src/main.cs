@@ -1883,18 +1883,18 @@ public virtual void DropAllBalls()
 /// </summary>
 public virtual void EightBlack()
 {
-    bool yes = true;
+    bool bonusSound = true;
     
     if (gDiagonalMode == true)
     {
     	gDiagonalMode = false;
         PlaySound(SND_DIAGONALPUNISHEND);
-    	yes = false;
+    	bonusSound = false;
     }
     
     if (gBonusMode == 0)
     {
-		if (yes)
+		if (bonusSound)
 	    	PlaySound(SND_BONUSCOMING);
 		// The first collection only opens the 15 s bonus window and scores nothing.
 		gBonusMode = 1;
@@ -1904,7 +1904,7 @@ public virtual void EightBlack()
     }
     else
     {
-		if (yes)
+		if (bonusSound)
 	    	PlaySound(SND_BONUS1);
 		// Later collections inside the window score gBonusMode squared times 1000: the second
 		// gives 1000, the third 4000, the fourth 9000. Each one restarts the 15 s window.
@@ -2494,7 +2494,7 @@ public virtual bool PushCol(int x, int height)
 public virtual bool PushRow(int x, int y, int width)
 {
     int i;
-    int MOVE;
+    int direction;
     bool ret = false;
     
     for (i = 0; i < width; i++)
@@ -2504,9 +2504,9 @@ public virtual bool PushRow(int x, int y, int width)
         
     // A push from the left edge (newx 0) moves right, and any other value moves left.
     if (x == 0)
-        MOVE = MOVERR;
+        direction = MOVERR;
         else
-        MOVE = MOVELL;
+        direction = MOVELL;
     for (i = 0; i < width; i++)
         if (table[i + numCols * y].fieldstate == OBJSTAY)
         {
@@ -2516,7 +2516,7 @@ public virtual bool PushRow(int x, int y, int width)
             table[i + numCols * y].reservedx = -1;
             table[i + numCols * y].reservedy = -1;
             table[i + numCols * y].desty = y;
-            if (MOVE == MOVELL)
+            if (direction == MOVELL)
                 if (i == 0)
                         table[i + numCols * y].destx = width - 1;
                     else
@@ -2527,13 +2527,13 @@ public virtual bool PushRow(int x, int y, int width)
                 else
                     table[i + numCols * y].destx = i + 1;
     
-            InitObject(i + numCols * y, table[i + numCols * y].@object.objtype, LIVING, MOVE,
+            InitObject(i + numCols * y, table[i + numCols * y].@object.objtype, LIVING, direction,
                 table[i + numCols * y].@object.logstatecount, COUNT_INIT, table[i + numCols * y].@object.angleX, table[i + numCols * y].@object.angleZ);
         }
     // Every cell that a moving ball will enter is marked as reserved, including the cell a
     // wrapping ball enters at the far end, so falling balls cannot drop into them.
     for (i = 0; i < width; i++)
-        if (MOVE == MOVERR)
+        if (direction == MOVERR)
         {
         if (i != 0)
             {
@@ -2987,7 +2987,7 @@ public virtual void DrawBall(int type, int x, int y)      //Calcbackground
     Rect rx = new Rect();
     int tx = 0;
     int ty;
-    int angle;
+    int animstate;
 
     switch (type)
     {
@@ -3027,18 +3027,18 @@ public virtual void DrawBall(int type, int x, int y)      //Calcbackground
     else
     {
         // The explosion frame follows game time, at one state per 20 ms.
-        angle = (int)(gGameTime/20) % 24;
-        if (angle <= 5)
-            tx = angle;
+        animstate = (int)(gGameTime/20) % 24;
+        if (animstate <= 5)
+            tx = animstate;
         else
-            if (angle <= 11)
-                tx = 12 - angle;
+            if (animstate <= 11)
+                tx = 12 - animstate;
             else
-                if (angle <= 17)
-                    tx = angle - 12;
+                if (animstate <= 17)
+                    tx = animstate - 12;
                 else
-                    if (angle <= 23)
-                        tx = 24 - angle;
+                    if (animstate <= 23)
+                        tx = 24 - animstate;
         rx.xMin = tx * exSlice;
     }
     if (type == EXPLODE)
