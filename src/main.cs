@@ -2848,24 +2848,24 @@ public virtual void DrawObject(int x, int y)
     //LEFT MATRIX TOUCHPOINTS
     for (i = 0; i < numRows; i++)
     {
-        // These are the fixed native coordinates of the arrow strips: 127 px per row starting at y
-        // 120, with left strips partly off screen at x -100. They go through PropRect so touches
+        // These are the native coordinates of the arrow strips: one ballHeight per row starting at
+        // y 120, with left strips partly off screen at x -100. They go through PropRect so touches
         // match the scaled layout.
-        touchArea[n] = PropRect(-100, i * 127 + 120, 215, 127);
+        touchArea[n] = PropRect(-100, i * ballHeight + 120, 215, ballHeight);
         n++;
     }
 
     //RIGHT MATRIX TOUCHPOINTS
     for (i = 0; i < numRows; i++)
     {
-        touchArea[n] = PropRect(964, i * 127 + 120, 215, 127);
+        touchArea[n] = PropRect(964, i * ballHeight + 120, 215, ballHeight);
         n++;
     }
 
     //LOW TOUCHPOINTS
     for (i = 0; i < numCols; i++)
     {
-        touchArea[n] = PropRect(115 + i * 121, 1515, 121, 177);
+        touchArea[n] = PropRect(pitLeft + i * ballWidth, 1515, ballWidth, 177);
         n++;
     }
  }
@@ -3020,14 +3020,14 @@ public virtual void DrawBall(int type, int x, int y)      //Calcbackground
     {
         // The frame comes from the screen y, so a ball drawn lower shows a later frame, one frame
         // every 3 px.
-        ty = Mathf.RoundToInt(y/3f) % 24;
+        ty = Mathf.RoundToInt(y/3f) % MAXANIMSTATES;
         rx.xMin = ty%8 *uvSlice;
         rx.yMax = 1- (ty/8)*2*uvSlice;
     }
     else
     {
         // The explosion frame follows game time, at one state per 20 ms.
-        animstate = (int)(gGameTime/20) % 24;
+        animstate = (int)(gGameTime/20) % MAXANIMSTATES;
         if (animstate <= 5)
             tx = animstate;
         else
