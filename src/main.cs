@@ -1791,7 +1791,7 @@ public virtual int CheckLength(int type, int length)     //return: new color, -1
 /// </summary>
 public virtual void GeneratePunish()    //according to gPunishtype
 {
-    float new_puntime = 0;
+    int new_puntime = 0;
 
     if (gPunishtype == 0)
         return;
@@ -1847,7 +1847,7 @@ public virtual void GeneratePunish()    //according to gPunishtype
     // only screens out 0.
     punishExists[gPunishtype-3] = true;
     punishCounter[gPunishtype-3] = 0;
-    punishCounterDest[gPunishtype-3] = (int)new_puntime;
+    punishCounterDest[gPunishtype-3] = new_puntime;
     gPunishtype = 0;
 }
 
