@@ -3201,9 +3201,8 @@ public virtual void DrawHelpScreen1(int iy)
     GUI.Label(PropRect(750, 290+iy, 300, 295), string.Empty, gsHelpContpic2);
     GUI.color = Color.white;
 
-    // The demo advances one step each time
-    // DHCstepCount passes 200. It grows by 1 per 7.5 ms, so a step takes about 2.6 s, and steps 6
-    // and 7 restart at 100 so they take about 0.75 s.
+    // The demo advances one step each time DHCstepCount passes 200. It grows by 1 per 7.5 ms, so
+    // a step takes about 2.6 s, and steps 6 and 7 restart at 100 so they take about 0.75 s.
     if(gNumGUICall == 1)
     	DHCstepCount = DHCstepCount + gElapsedTime/7.5f;
     if (DHCstepCount > 200)
